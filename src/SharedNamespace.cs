@@ -64,7 +64,7 @@ namespace SharedRes
         {
             while (true)
             {
-                string temp = Read();
+                Read();
             }
         }
     }
